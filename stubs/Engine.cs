@@ -52,6 +52,7 @@ namespace UnityEngine
                 obj.DestroyNow();
             }
             PendingDestroys.Clear();
+            // With every collider destroyed, this drops the touching pairs without a message.
             Physics2D.Triggers();
         }
 

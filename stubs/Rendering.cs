@@ -22,8 +22,6 @@ namespace UnityEngine
 
     public class Animator : Component
     {
-        private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-
         public string State { get; private set; }
 
         public string LastTrigger { get; private set; }
@@ -32,9 +30,9 @@ namespace UnityEngine
 
         public void SetTrigger(string name) => LastTrigger = name;
 
-        public void SetBool(string name, bool value) => _bools[name] = value;
+        public Dictionary<string, bool> Bools { get; } = new Dictionary<string, bool>();
 
-        public bool GetBool(string name) => _bools.TryGetValue(name, out bool value) && value;
+        public void SetBool(string name, bool value) => Bools[name] = value;
     }
 
     public class Sprite : Object

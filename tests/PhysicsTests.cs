@@ -30,9 +30,7 @@ public class PhysicsTests
     public void TransmitterStartsACutsceneThatFreezesPlayForThreeSeconds()
     {
         GameManager manager = Play.Start();
-        Play.SendGuardsAway();
-        Play.Take(manager.goalA);
-        Play.Take(manager.goalB);
+        Play.TakeCodesAndTransmitter();
         Assert.Equal("transmitter on", manager.goalB.GetComponent<SpriteRenderer>().sprite.name);
         Assert.True(manager.kimUI.activeInHierarchy);
         Transform player = manager.Player.transform;
@@ -56,9 +54,7 @@ public class PhysicsTests
     public void TakingTheExitAfterBothWinsTheMission()
     {
         GameManager manager = Play.Start();
-        Play.SendGuardsAway();
-        Play.Take(manager.goalA);
-        Play.Take(manager.goalB);
+        Play.TakeCodesAndTransmitter();
         Play.Frames(185);
         Play.Take(manager.goalC);
         Assert.True(manager.GameOver);
@@ -89,9 +85,7 @@ public class PhysicsTests
         Play.Frames(1);
         Assert.False(guards[0].Aware);
 
-        Play.SendGuardsAway();
-        Play.Take(manager.goalA);
-        Play.Take(manager.goalB);
+        Play.TakeCodesAndTransmitter();
         Assert.True(guards[0].Aware);
         Assert.True(guards[1].Aware);
         guard.position = manager.Player.transform.position + new Vector3(2f, 0f);

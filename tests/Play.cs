@@ -49,4 +49,11 @@ public static class Play
         Frames(frames, KeyCode.Space);
         Engine.Frame();
     }
+
+    public static void TakeCodesAndTransmitter()
+    {
+        SendGuardsAway();
+        Take(GameManager.I.goalA);
+        Take(GameManager.I.goalB);
+    }
 }
