@@ -36,7 +36,7 @@ public class Enemy : MonoBehaviour
 
     private float _rotOffset = -90f;
 
-    private int _playerLayerMask = 256;
+    private int _playerAndWallLayerMask = 2304;
 
     private int _waypointAndWallLayerMask = 3072;
 
@@ -122,12 +122,11 @@ public class Enemy : MonoBehaviour
 
             _sightDirection.Normalize();
 
-            _hit = Physics2D.Raycast(_sightOrigin, _sightDirection, 2.5f, _playerLayerMask);
+            _hit = Physics2D.Raycast(_sightOrigin, _sightDirection, 2.5f, _playerAndWallLayerMask);
 
 
 
-            // The layer mask limits what the ray can hit; the tag check still requires the first
-            // hit to be the player.
+            // The ray meets the player and walls; a wall hit first hides the player.
             if (_hit.collider != null && _hit.collider.tag.Equals("Player"))
 
             {

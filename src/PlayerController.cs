@@ -281,9 +281,15 @@ public class PlayerController : MonoBehaviour
 
 
 
+            // Off the goal the count stops, so Space held since before reaching it does not count.
+            if (_currentGoal != null && !_currentGoal.Attainable)
+            {
+                _interactStart = Mathf.Infinity;
+            }
+
             // If the interact time has counted long enough, attain the goal
 
-            if (Input.GetKey(KeyCode.Space) && _currentGoal.Attainable && Time.time - _interactStart >= interactTime)
+            if (Input.GetKey(KeyCode.Space) && _currentGoal != null && _currentGoal.Attainable && Time.time - _interactStart >= interactTime)
 
             {
 

@@ -97,6 +97,8 @@ namespace UnityEngine
     {
         public const float Rad2Deg = (float)(180.0 / Math.PI);
 
+        public const float Infinity = float.PositiveInfinity;
+
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 
         // Goes from 0 up to length and back down again, over a period of twice length.

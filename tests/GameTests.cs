@@ -48,6 +48,12 @@ public class GameTests
             Assert.Equal("exit", manager.goalC.GetComponent<SpriteRenderer>().sprite.name);
             Assert.Same(manager.goalA.GetComponent<Goal>(), manager.Player.CurrentGoal);
         }
+        // With one goal spot no goals appear, and Space then takes nothing.
+        Level.Load();
+        GameManager.I.goalLocations.RemoveRange(1, 2);
+        Engine.Frame();
+        Play.Frames(2, KeyCode.Space);
+        Assert.Null(GameManager.I.goalA);
     }
 
     [Fact]

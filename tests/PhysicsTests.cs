@@ -13,6 +13,11 @@ public class PhysicsTests
         Assert.False(manager.attainedGoalC);
         Play.Take(manager.goalA, 50);
         Assert.False(manager.attainedGoalA);
+        // Space held since before reaching the goal does not count toward the hold.
+        player.transform.position = new Vector3(0f, 0f);
+        Play.Frames(70, KeyCode.Space);
+        Play.Take(manager.goalA);
+        Assert.False(manager.attainedGoalA);
 
         Play.Take(manager.goalA);
         Assert.True(manager.attainedGoalA);
@@ -101,7 +106,17 @@ public class PhysicsTests
         GameManager manager = Play.Start();
         Play.SendGuardsAway();
         Transform guard = Play.Guards()[0].transform;
-        guard.position = manager.Player.transform.position + new Vector3(3f, 0f);
+        Vector3 playerAt = manager.Player.transform.position;
+        // A wall between them hides the player.
+        GameObject wall = Level.Circle("Wall", "Wall", Level.WallLayer, playerAt + new Vector3(1f, 0f), 0.3f);
+        guard.position = playerAt + new Vector3(3f, 0f);
+        for (int i = 0; i < 70; i++)
+        {
+            Engine.Frame();
+            Assert.Empty(GameObject.FindObjectsOfType<Bullet>());
+        }
+        wall.SetActive(false);
+        guard.position = playerAt + new Vector3(3f, 0f);
         for (int i = 0; i < 70 && GameObject.FindObjectsOfType<Bullet>().Length == 0; i++)
         {
             Engine.Frame();
