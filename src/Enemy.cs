@@ -271,13 +271,13 @@ public class Enemy : MonoBehaviour
 
             // Cast from (0.15, 0.15) off the guard's position, up to 12 units. A wall hit first
             // means that waypoint is hidden.
-            RaycastHit2D _visibleWaypoint = Physics2D.Raycast(transform.position + new Vector3(0.15f, 0.15f), GameManager.I.waypoints[i].transform.position - (transform.position + new Vector3(0.15f, 0.15f)), 12f, _waypointAndWallLayerMask);
+            RaycastHit2D waypointHit = Physics2D.Raycast(transform.position + new Vector3(0.15f, 0.15f), GameManager.I.waypoints[i].transform.position - (transform.position + new Vector3(0.15f, 0.15f)), 12f, _waypointAndWallLayerMask);
 
-            if (_visibleWaypoint.collider != null)
+            if (waypointHit.collider != null)
 
             {
 
-                if (_visibleWaypoint.collider.tag.Equals("Wall"))
+                if (waypointHit.collider.tag.Equals("Wall"))
 
                 {
 
@@ -289,13 +289,13 @@ public class Enemy : MonoBehaviour
 
                 // Waypoints are marked visited when chosen and never cleared, so each guard uses
                 // each one at most once; the first unvisited visible one in array order wins.
-                if (_visibleWaypoint.collider.tag.Equals("Waypoint") && !_visited.Contains(GameManager.I.waypoints[i]))
+                if (waypointHit.collider.tag.Equals("Waypoint") && !_visited.Contains(GameManager.I.waypoints[i]))
 
                 {
 
                     _visited.Add(GameManager.I.waypoints[i]);
 
-                    _waypointLocation = new Vector3(_visibleWaypoint.transform.position.x, _visibleWaypoint.transform.position.y, 0f);
+                    _waypointLocation = new Vector3(waypointHit.transform.position.x, waypointHit.transform.position.y, 0f);
 
                     _waypointDirection = _waypointLocation - transform.position;
 
